@@ -1,0 +1,51 @@
+using Sce.PlayStation.Core;
+using PixelEngine;
+using Microsoft.Xna.Framework;
+
+namespace KungFuFight
+{
+    public class PixCollidableText : PixText
+    {
+        /// <summary>
+        /// Shared by every collidable text; SetFont changes the font, scale and box inset for all
+        /// instances created afterwards.
+        /// </summary>
+        private static PixFont font = PixGame.Instance.DefaultFont;
+        private static float textScale = 1f;
+
+        private static int yOffset = 0;
+        private static int heightOffset = 0;
+        public static void SetFont(PixFont font, float scale, int yOffset)
+        {
+            PixCollidableText.font = font;
+            PixCollidableText.textScale = scale;
+
+            PixCollidableText.yOffset = yOffset;
+            // The box is shrunk by yOffset at both top and bottom, so height loses twice the
+            // offset; e.g. yOffset 3 gives a box 6 pixels shorter.
+            PixCollidableText.heightOffset = yOffset * 2;
+        }
+
+        public override Rectangle BoundingBox
+        {
+            get
+            {
+                return new Rectangle((int)X,
+                    (int)Y + PixCollidableText.yOffset,
+                    (int)width, (int)height - PixCollidableText.heightOffset);
+            }
+        }
+
+        public PixCollidableText()
+        {
+            // Scale is read once here, so a later SetFont call leaves existing texts at their old
+            // scale.
+            Scale = PixCollidableText.textScale;
+
+            // Joining the "Obstacle" group lets each credit line act as a platform the hero can
+            // land on.
+            SetCollisionGroup("Obstacle");
+            this.Depth = 0.4f;
+        }
+    }
+}
