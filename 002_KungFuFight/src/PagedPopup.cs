@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using PixelEngine;
 using Sce.PlayStation.Core.Environment;
 using Sce.PlayStation.Core.Graphics;
-using Sce.PlayStation.Core.Imaging;
 using Sce.PlayStation.Core.Input;
 
 namespace KungFuFight
