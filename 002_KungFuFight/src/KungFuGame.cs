@@ -1190,8 +1190,7 @@ namespace KungFuFight {
 			StopMusic ();
 			
 			if (fade) {
-				// FadeOut here is given 1000, while other callers pass seconds such as 0.5.
-				Instance.FadeOut (1 * 1000);
+				Instance.FadeOut (1);
 				endGameSeconds = 1.3f;
 			} else {
 				endGameSeconds = 0;

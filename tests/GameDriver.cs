@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Runtime.InteropServices;
+using System.Threading;
+using KungFuFight;
+using PixelEngine;
+using Sce.PlayStation.Core.Environment;
+using Xunit;
+
+namespace KungFuFight.Tests
+{
+	/// <summary>
+	/// The real program, joined as AppMain joins it (PSMHost + KungFuGame), on one thread of its own
+	/// (the GL context belongs to the thread that made it). One game per test process: every test
+	/// class that uses it is in the "Game" collection, so they run one after another.
+	/// </summary>
+	public sealed class GameDriver
+	{
+		static readonly Lazy<GameDriver> instance = new Lazy<GameDriver> (() => new GameDriver ());
+		public static GameDriver Instance { get { return instance.Value; } }
+
+		readonly BlockingCollection<Action> work = new BlockingCollection<Action> ();
+		PSMHost host;
+
+		public KungFuGame Game { get; private set; }
+
+		public static string SaveFolder { get { return Path.Combine (AppContext.BaseDirectory, "Documents"); } }
+
+		GameDriver ()
+		{
+			// Each run starts without a save.
+			if (Directory.Exists (SaveFolder))
+				Directory.Delete (SaveFolder, true);
+
+			Thread thread = new Thread (() => {
+				foreach (Action action in work.GetConsumingEnumerable ())
+					action ();
+			}) { IsBackground = true };
+			thread.Start ();
+
+			Run (() => {
+				host = new PSMHost ();
+				Game = new KungFuGame (host.ScreenWidth, host.ScreenHeight, false, true);
+				host.StartGame (Game);
+			});
+		}
+
+		/// <summary>Runs an action on the game's thread and waits for it.</summary>
+		public void Run (Action action)
+		{
+			Exception error = null;
+			using (ManualResetEventSlim done = new ManualResetEventSlim ()) {
+				work.Add (() => {
+					try { action (); } catch (Exception e) { error = e; }
+					done.Set ();
+				});
+				done.Wait ();
+			}
+			if (error != null)
+				throw new Exception ("on the game thread", error);
+		}
+
+		public T Get<T> (Func<T> read)
+		{
+			T value = default (T);
+			Run (() => value = read ());
+			return value;
+		}
+
+		/// <summary>One pass of AppMain's loop per frame.</summary>
+		public void Frames (int count)
+		{
+			Run (() => {
+				for (int i = 0; i < count; ++i) {
+					SystemEvents.CheckEvents ();
+					host.Update ();
+				}
+			});
+		}
+
+		/// <summary>Steps frames until the condition holds; fails after maxFrames.</summary>
+		public void Until (Func<bool> condition, int maxFrames, string what)
+		{
+			for (int i = 0; i < maxFrames; ++i) {
+				if (Get (condition))
+					return;
+				Frames (1);
+			}
+			Assert.Fail ("not reached in " + maxFrames + " frames: " + what);
+		}
+
+		public void WaitForState (string name, int maxFrames = 600)
+		{
+			Until (() => Game.CurrentGameStateName == name, maxFrames, "state " + name + " (now " + Get (() => Game.CurrentGameStateName) + ")");
+		}
+
+		// Keys as DESIGN.md maps them to the console's buttons.
+		public const int Cross = 'z', Circle = 'x', Square = 'a', Triangle = 's', Start = 13, Select = 8;
+		public const int Right = 0x4000004F, Left = 0x40000050, Down = 0x40000051, Up = 0x40000052;
+
+		/// <summary>Presses and releases a key through SDL's event queue, then runs a few frames.</summary>
+		public void Press (int key, int framesAfter = 3)
+		{
+			KeyDown (key);
+			Frames (1);
+			KeyUp (key);
+			Frames (framesAfter);
+		}
+
+		public void KeyDown (int key) { PushKey (0x300, key); }
+		public void KeyUp (int key) { PushKey (0x301, key); }
+
+		/// <summary>A tap of the left mouse button (the touch screen) at a screen point.</summary>
+		public void Tap (float x, float y, int framesAfter = 3)
+		{
+			PushMouse (0x401, (int)x, (int)y);
+			Frames (1);
+			PushMouse (0x402, (int)x, (int)y);
+			Frames (framesAfter);
+		}
+
+		[DllImport ("libSDL2-2.0.so.0")] static extern int SDL_PushEvent (byte[] sdlEvent);
+
+		static void PushKey (int type, int key)
+		{
+			byte[] e = new byte[64];
+			BitConverter.GetBytes (type).CopyTo (e, 0);
+			e[12] = (byte)(type == 0x300 ? 1 : 0);
+			BitConverter.GetBytes (key).CopyTo (e, 20);
+			SDL_PushEvent (e);
+		}
+
+		static void PushMouse (int type, int x, int y)
+		{
+			byte[] e = new byte[64];
+			BitConverter.GetBytes (type).CopyTo (e, 0);
+			e[16] = 1;
+			e[17] = (byte)(type == 0x401 ? 1 : 0);
+			e[18] = 1;
+			BitConverter.GetBytes (x).CopyTo (e, 20);
+			BitConverter.GetBytes (y).CopyTo (e, 24);
+			SDL_PushEvent (e);
+		}
+	}
+
+	[CollectionDefinition ("Game")]
+	public class GameCollection
+	{
+	}
+}
