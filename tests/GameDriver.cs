@@ -25,6 +25,9 @@ namespace KungFuFight.Tests
 
 		public KungFuGame Game { get; private set; }
 
+		/// <summary>Every state the game has been in, in order, as seen after each frame.</summary>
+		public readonly System.Collections.Generic.List<string> StatesSeen = new System.Collections.Generic.List<string> ();
+
 		public static string SaveFolder { get { return Path.Combine (AppContext.BaseDirectory, "Documents"); } }
 
 		GameDriver ()
@@ -75,6 +78,9 @@ namespace KungFuFight.Tests
 				for (int i = 0; i < count; ++i) {
 					SystemEvents.CheckEvents ();
 					host.Update ();
+					string state = Game.CurrentGameStateName;
+					if (StatesSeen.Count == 0 || StatesSeen [StatesSeen.Count - 1] != state)
+						StatesSeen.Add (state);
 				}
 			});
 		}
@@ -93,6 +99,26 @@ namespace KungFuFight.Tests
 		public void WaitForState (string name, int maxFrames = 600)
 		{
 			Until (() => Game.CurrentGameStateName == name, maxFrames, "state " + name + " (now " + Get (() => Game.CurrentGameStateName) + ")");
+		}
+
+		/// <summary>
+		/// Brings the game to the main menu: through the start path (intro skipped with a tap) the
+		/// first time, else by setting the state, which ends any run.
+		/// </summary>
+		public void ToMainMenu ()
+		{
+			if (Get (() => Game.SaveData == null)) {
+				WaitForState ("KungFuLogo", 300);
+				Frames (10);
+				Tap (480, 272);
+				WaitForState ("MainMenu", 120);
+			} else {
+				Run (() => {
+					Game.ResumeGame ();
+					Game.SetGameState ("MainMenu");
+				});
+				Frames (2);
+			}
 		}
 
 		// Keys as DESIGN.md maps them to the console's buttons.
