@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -114,6 +116,9 @@ namespace KungFuFight.Tests
 				WaitForState ("MainMenu", 120);
 			} else {
 				Run (() => {
+					// A failed test may have left a popup open.
+					while (Game.NumPopups > 0)
+						Game.ClosePopup (Game.UserInterface.ActiveInputUIElement);
 					Game.ResumeGame ();
 					Game.SetGameState ("MainMenu");
 				});
@@ -144,6 +149,48 @@ namespace KungFuFight.Tests
 			Frames (1);
 			PushMouse (0x402, (int)x, (int)y);
 			Frames (framesAfter);
+		}
+
+		/// <summary>Drags one touch (the mouse) from a point by dy, in steps.</summary>
+		public void Drag (float x, float y, float dy)
+		{
+			for (int i = 0; i <= 6; ++i) {
+				PushMouse (i == 0 ? 0x401 : i == 6 ? 0x402 : 0x400, (int)x, (int)(y + dy * Math.Min (i, 5) / 5));
+				Frames (i == 6 ? 3 : 1);
+			}
+		}
+
+		/// <summary>The visible elements of type T in a UI tree, parents first.</summary>
+		public static IEnumerable<T> FindAll<T> (UIElement e) where T : UIElement
+		{
+			if (e == null || !e.Visible)
+				yield break;
+			if (e is T)
+				yield return (T)e;
+			IEnumerable<UIElement> inner = e is UIContainer ? ((UIContainer)e).Children.ToList () : e is UIElementWrapper ? new[] { ((UIElementWrapper)e).Child } : new UIElement[0];
+			foreach (UIElement c in inner)
+				foreach (T t in FindAll<T> (c))
+					yield return t;
+		}
+
+		/// <summary>The topmost visible button or text with this text where input goes now, or null.</summary>
+		public UIElement Find (string text)
+		{
+			return Get (() => FindAll<UIElement> (Game.UserInterface.ActiveInputUIElement ?? Game.UserInterface.RootUIElement)
+				.LastOrDefault (e => (e as TextTouchButton)?.Text == text || (e as TextBlock)?.Text == text));
+		}
+
+		public void TapOn (UIElement e)
+		{
+			UILayout l = Get (() => e.ContentLayout);
+			Tap (l.Offset.X + l.Width / 2, l.Offset.Y + l.Height / 2, 5);
+		}
+
+		/// <summary>Taps the visible button with one of the labels in the element that has the input.</summary>
+		public void TapButton (params string[] texts)
+		{
+			Frames (1);
+			TapOn (Get (() => FindAll<TextTouchButton> (Game.UserInterface.ActiveInputUIElement).Last (b => texts.Contains (b.Text.Trim ()))));
 		}
 
 		[DllImport ("libSDL2-2.0.so.0")] static extern int SDL_PushEvent (byte[] sdlEvent);

@@ -16,15 +16,13 @@ namespace KungFuFight.Tests
 		void StartRun ()
 		{
 			driver.ToMainMenu ();
-			driver.Press (GameDriver.Cross);
+			driver.TapButton ("Play");
 			driver.WaitForState ("ModeMenu", 60);
-			driver.Press (GameDriver.Cross);
+			driver.TapButton ("Story Mode");
 			driver.WaitForState ("DifficultyMenu", 60);
-			driver.Press (GameDriver.Cross);
-			if (driver.Get (() => Game.CurrentGameStateName) == "StartPointSelectMenu") {
-				driver.Press (GameDriver.Down);
-				driver.Press (GameDriver.Cross);
-			}
+			driver.TapButton ("Normal");
+			if (driver.Get (() => Game.CurrentGameStateName) == "StartPointSelectMenu")
+				driver.TapButton ("New Game");
 			driver.WaitForState ("TitleSequence", 60);
 			driver.Frames (40);
 			driver.Press (GameDriver.Cross);

@@ -114,6 +114,9 @@ namespace KungFuFight
                 if (existing.UserName == userName)
                 {
                     activeData = existing;
+                    // A restored save's music options take effect in the running game.
+                    MusicEnabled = existing.MusicEnabled;
+                    MusicVolume = existing.MusicVolume;
                     return;
                 }
             }

@@ -139,10 +139,9 @@ namespace KungFuFight
 			HorizontalAlignment = EHorizontalAlignment.CENTER;
 			VerticalAlignment = EVerticalAlignment.CENTER;
 
-			HorizontalPadding = 15 * PixGame.PixelScale;
-			VerticalPadding = 8 * PixGame.PixelScale;
-
 			propertyStack = new VerticalStack();
+			propertyStack.HorizontalPadding = 15 * PixGame.PixelScale;
+			propertyStack.VerticalPadding = 8 * PixGame.PixelScale;
 			propertyStack.HorizontalAlignment = EHorizontalAlignment.LEFT;
 			Children.Add(propertyStack);
 			

@@ -1,5 +1,5 @@
-// Stand-in for the game's leaderboard score server: it keeps the boards in memory, each user's
-// best score per board (the player is "Guest"), and answers score requests best first.
+// Stand-in for the game's leaderboard score server: it keeps the boards in memory, every score
+// submitted to each (the player is "Guest"), and answers score requests best first.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,7 +14,7 @@ namespace ScoreServer
 		class Board
 		{
 			public string Name;
-			public Dictionary<string, string> BestScores = new Dictionary<string, string>();
+			public List<KeyValuePair<string, string>> Scores = new List<KeyValuePair<string, string>>();
 		}
 
 		Dictionary<string, Board> boards = new Dictionary<string, Board>();
@@ -38,17 +38,16 @@ namespace ScoreServer
 
 		public void SetScore(string id, string score)
 		{
-			Dictionary<string, string> best = boards[id].BestScores;
-			if (!best.ContainsKey(User) || long.Parse(score) > long.Parse(best[User]))
-				best[User] = score;
+			boards[id].Scores.Add(new KeyValuePair<string, string>(User, score));
 		}
 
 		/// <summary>
-		/// Friends only: the player and the friends this server knows of, which are none.
+		/// Friends only: the player's and their friends' scores; this server knows of no friends.
+		/// Equal scores keep the order they were submitted in.
 		/// </summary>
 		public void GetScores(string id, bool friendsOnly, Action<List<LeaderboardScore>> callback)
 		{
-			var rows = boards[id].BestScores.Where(s => !friendsOnly || s.Key == User).OrderByDescending(s => long.Parse(s.Value)).ToList();
+			var rows = boards[id].Scores.Where(s => !friendsOnly || s.Key == User).OrderByDescending(s => long.Parse(s.Value)).ToList();
 			callback(rows.Select((s, rank) => new LeaderboardScore(rank, s.Key, s.Value)).ToList());
 		}
 	}

@@ -1,6 +1,7 @@
 // Stand-in for the console's store (in-app purchase of the full game). It answers that the game
 // is not paid for, and it refuses every purchase the game asks for. Only a test may mark the
-// game paid (SetPaidByTest); the store then reports the purchase, as the real one would.
+// game paid (SetPaidByTest); the store then reports the purchase, as the real one would. Tests
+// share one game, so a test that set it paid sets it back unpaid (SetUnpaidByTest) at its end.
 using System;
 
 namespace Store
@@ -23,6 +24,11 @@ namespace Store
 		{
 			IsPaid = true;
 			Purchased?.Invoke();
+		}
+
+		public static void SetUnpaidByTest()
+		{
+			IsPaid = false;
 		}
 	}
 }

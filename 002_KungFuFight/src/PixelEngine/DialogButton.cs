@@ -7,6 +7,8 @@ namespace PixelEngine
 	{
 		public DialogButton(string inputName, string text) : base(inputName, text)
 		{
+			// Buttons placed side by side in a row keep a gap between them.
+			HorizontalPadding = PixGame.PixelScale * 2;
 		}
 	}
 }

@@ -51,7 +51,8 @@ namespace PixelEngine
 				Children = new List<UIElement> { buttonRow },
 			};
 
-			UIElementWrapper frame = backgroundImage != null ? new NinePatch (backgroundImage) : new UIElementWrapper ();
+			// The dialog's frame is opaque: what lies behind the popup doesn't show through.
+			UIElementWrapper frame = backgroundImage != null ? new NinePatch (backgroundImage, backgroundImage.Width / 3, backgroundImage.Height / 3, true) : new UIElementWrapper ();
 			frame.Child = body;
 			Children.Add (frame);
 		}
@@ -75,10 +76,7 @@ namespace PixelEngine
 		public void AddInput(DialogInput input)
 		{
 			inputs.Add (input);
-			buttonRow.Children.Add (new DialogButton (input.ButtonName, input.Text)
-			{
-				HorizontalPadding = PixGame.PixelScale * 2,
-			});
+			buttonRow.Children.Add (new DialogButton (input.ButtonName, input.Text));
 		}
 
 		public override void HandleInput(PixInputManager inputManager)

@@ -11,6 +11,9 @@ namespace PixelEngine
 		public MenuButton(string inputName, string text, Action action) : base(inputName, text)
 		{
 			ReleaseAction = action;
+			// Items of a multi-row menu keep a gap between them.
+			HorizontalPadding = PixGame.PixelScale * 2;
+			VerticalPadding = PixGame.PixelScale;
 		}
 	}
 }

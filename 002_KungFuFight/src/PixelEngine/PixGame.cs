@@ -233,6 +233,8 @@ namespace PixelEngine
 		public void PopGameState()
 		{
 			PixGameState top = stateStack[stateStack.Count - 1];
+			// The popped state leaves at once: its transition begins (e.g. a UI state hides the outline box).
+			top.BeginTransition();
 			StopState(top);
 			stateStack.RemoveAt(stateStack.Count - 1);
 

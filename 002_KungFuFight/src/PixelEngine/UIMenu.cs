@@ -104,20 +104,6 @@ namespace PixelEngine
 			}
 		}
 
-		/// <summary>A tap selects the item under it (its button's release runs the item).</summary>
-		public override bool HandleGesture(PixGesture gesture)
-		{
-			if (base.HandleGesture (gesture))
-				return true;
-			if (gesture.GestureType != EPixGestureType.Tap)
-				return false;
-			UIElement tapped = ItemAt (gesture.Position);
-			if (tapped == null)
-				return false;
-			Select (Items.IndexOf (tapped));
-			return true;
-		}
-
 		internal override void DrawChildren()
 		{
 			UIElement selected = SelectedItem;
