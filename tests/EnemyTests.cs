@@ -19,6 +19,9 @@ namespace KungFuFight.Tests
 			bool showHowTo = driver.Get (() => Game.SaveData.ShowHowTo);
 			driver.Run (() => {
 				Game.SaveData.ShowHowTo = false;
+				// An awarded trophy counts no more; other tests may have earned these.
+				foreach (string trophy in new[] { "Pacifist", "OnFire", "DeathFromAbove", "LowBlow", "PoleVault", "HighJump" })
+					Game.Trophies [trophy].Awarded = false;
 				Game.SetDifficultyMode (EDifficultyMode.Normal);
 				Game.StartAtSavedCheckpoint = false;
 				Game.CameraY = 5000f;

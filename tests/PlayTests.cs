@@ -47,7 +47,7 @@ namespace KungFuFight.Tests
 		/// <summary>Steps until the hero's front is within lead pixels of the obstacle, then presses the key.</summary>
 		void PressBefore (PixDrawable obstacle, float lead, int key, bool hold = false)
 		{
-			driver.Until (() => obstacle.X - (Hero.X + Hero.Width) <= lead, 240, "hero near obstacle");
+			driver.Until (() => obstacle.X - (Hero.X + Hero.Width) <= lead, 240, "hero near obstacle" + driver.Get (() => $"room {Room.CurrentRoom.StartX} hero {Hero.X} cam {Game.CameraX} ob {obstacle.X} dx {Hero.DX} y {Hero.Y} dy {Hero.DY} g {Hero.Gravity} dead {Hero.Dead} en {Hero.Enabled} st {Game.CurrentGameStateName} p {Game.Paused}"));
 			if (hold)
 				driver.KeyDown (key);
 			else
@@ -112,6 +112,65 @@ namespace KungFuFight.Tests
 			driver.Press (GameDriver.Cross, 10);
 			Assert.True (driver.Get (() => Game.CurrentGameStateName == "InGame" && !Hero.Dead && Hero.DX > 0));
 			Assert.True (driver.Get (() => Hero.X < deathX - 100), "the run did not restart from the start");
+		}
+
+		[Fact]
+		public void HeroSwingsOnAChandelierFromATableAndIsFlungOn ()
+		{
+			StartRun ();
+			int swings = driver.Get (() => Game.Trophies ["ApeMan"].NumberAcheived);
+			TableFoodNoChandalier table = Place (TableFoodNoChandalier.Pool, 300);
+			Place (Chandalier.Pool, 300 + table.Width + PixGame.PixelScale * 10);
+			PressBefore (table, 30, GameDriver.Up);
+			// Only from the table top does a jump reach the chandelier.
+			driver.Until (() => Hero.DY == 0 && Hero.Y + Hero.Height <= table.Y + 1, 60, "hero on the table");
+			driver.Press (GameDriver.Up, 0);
+			driver.Until (() => Hero.Dead || Hero.Gravity == 0, 60, "hero holding the chandelier");
+			Assert.Equal (swings + 1, driver.Get (() => Game.Trophies ["ApeMan"].NumberAcheived));
+			driver.Until (() => Hero.Gravity > 0, 120, "hero letting go");
+			Assert.True (driver.Get (() => !Hero.Dead && Hero.DX > Player.RunSpeed && Hero.DY < 0), "the hero was not flung on");
+		}
+
+		[Fact]
+		public void HeroClimbsTheCrateRoomCeilingHandOverHandAndDrops ()
+		{
+			driver.ToMainMenu ();
+			driver.Run (() => { Store.TrialStore.SetPaidByTest (); Game.SaveData.ShowHowTo = false; });
+			try {
+				driver.TapButton ("Play");
+				driver.WaitForState ("ModeMenu", 60);
+				driver.TapButton ("Infinite Fortress");
+				driver.WaitForState ("DifficultyMenu", 60);
+				driver.TapButton ("Normal");
+				driver.Frames (85);
+				driver.Until (() => Game.CurrentGameStateName == "InGame" && Hero.Enabled && !Game.Paused, 300, "run");
+				// Setup: on to the first latticed crate room (Enabled off so nothing on the way kills him),
+				// then back before its start, with two steps of crates up to the ceiling.
+				driver.Run (() => Hero.Enabled = false);
+				for (int i = 0; i < 300 && !driver.Get (() => Room.CurrentRoom is CrateRoom); i++) {
+					driver.Run (() => Hero.X += 700);
+					driver.Frames (1);
+				}
+				driver.Run (() => { Hero.X = Room.CurrentRoom.StartX - 100; Hero.Enabled = true; });
+				driver.Frames (1);
+				UnbreakableCrate low = Place (UnbreakableCrate.Pool, 90);
+				UnbreakableCrates2 high = Place (UnbreakableCrates2.Pool, 250);
+				for (int i = 1; i < 3; i++) {
+					Place (UnbreakableCrate.Pool, 90 + 48 * i);
+					Place (UnbreakableCrates2.Pool, 250 + 48 * i);
+				}
+				PressBefore (low, 36, GameDriver.Up);
+				driver.Until (() => Hero.Dead || Hero.DY == 0 && Hero.Y + Hero.Height <= low.Y + 1, 60, "hero on the crate");
+				PressBefore (high, 64, GameDriver.Up);
+				driver.Until (() => Hero.Dead || Hero.DY == 0 && Hero.Y + Hero.Height <= high.Y + 1, 60, "hero on the stack");
+				driver.Press (GameDriver.Up, 20);
+				Assert.True (driver.Get (() => !Hero.Dead && Hero.Gravity == 0 && Hero.Y == Room.CurrentRoom.CeilingOffset && Hero.DX > 0), "the hero is not travelling along the ceiling");
+				driver.Press (GameDriver.Down, 2);
+				Assert.True (driver.Get (() => Hero.Gravity > 0 && Hero.DY > 0), "Drop did not let go of the ceiling");
+			} finally {
+				driver.Run (() => Store.TrialStore.SetUnpaidByTest ());
+				driver.ToMainMenu ();
+			}
 		}
 	}
 }
