@@ -161,9 +161,10 @@ namespace PixelEngine
 			WebBrowser.Open(url);
 		}
 
+		/// <summary>The studio's site, as the credits name it.</summary>
 		public void ShowWebsite()
 		{
-			OpenUrl("http://www.example.com/");
+			OpenUrl("http://studio-site.example");
 		}
 
 		public void Exit()
