@@ -49,7 +49,8 @@ namespace KungFuFight.Tests
 		// Steps until the gap between the hero's front and e is at most gap art pixels.
 		void Approach (PixEntity e, float gap)
 		{
-			driver.Until (() => (e.X - Game.Player.X - Game.Player.Width) / S <= gap, 300, "hero near " + e.GetType ().Name);
+			driver.Until (() => (e.X - Game.Player.X - Game.Player.Width) / S <= gap, 300, "hero near " + e.GetType ().Name
+				+ driver.Get (() => string.Format (" (hero {0} dead {1}, it {2}, camera {3}, {4})", Game.Player.X, Game.Player.Dead, e.X, Game.CameraX, Game.CurrentGameStateName)));
 		}
 
 		int Count (string trophy) { return driver.Get (() => Game.Trophies [trophy].NumberAcheived); }
@@ -105,6 +106,21 @@ namespace KungFuFight.Tests
 		}
 
 		[Fact]
+		public void ChefsSakeReachesTheHeroAndBreaksHarmlesslyOnAnAttack ()
+		{
+			StartRun ();
+			// Off screen ahead, as rooms place him: the lob must still reach the hero.
+			Spawn (EnemyChefSake.Pool, 215);
+			SakeThrown sake = null;
+			driver.Until (() => (sake = Game.FindClosest (Game.Player, "Weapon", 40 * S) as SakeThrown) != null
+				&& (sake.X - Game.Player.X - Game.Player.Width) / S < 4, 200, "sake near the hero");
+			driver.Press (GameDriver.Square, 2);
+
+			Assert.False (HeroDead);
+			Assert.Null (driver.Get (() => Game.FindClosest (Game.Player, "Weapon", 40 * S)));
+		}
+
+		[Fact]
 		public void BattedBarrelsCostTheVillainHealthUntilHeCharges ()
 		{
 			StartRun ();
@@ -118,8 +134,9 @@ namespace KungFuFight.Tests
 			});
 			for (int health = 2; health >= 1; health--) {
 				// A barrel bouncing over his head passes harmlessly: the next one comes.
-				for (int tries = 0; tries < 4 && driver.Get (() => Game.HealthBar.NumHealth) > health; tries++) {
-					BarrelFlying barrel = Spawn (BarrelFlying.Pool, 60, b => b.Y = KungFuGame.FloorOffset - 22 * S);
+				for (int tries = 0; tries < 4 && driver.Get (() => Game.HealthBar.NumHealth) > health && !HeroDead; tries++) {
+					// The slow lob, so the bat's timing does not hang on one frame.
+					BarrelFlying barrel = Spawn (BarrelFlying.Pool, 60, b => { b.Y = KungFuGame.FloorOffset - 22 * S; b.DX = -45 * S; });
 					Approach (barrel, 8);
 					driver.Press (GameDriver.Square);
 					for (int i = 0; i < 150 && driver.Get (() => Game.HealthBar.NumHealth) > health; i++)

@@ -116,9 +116,13 @@ namespace KungFuFight.Tests
 				WaitForState ("MainMenu", 120);
 			} else {
 				Run (() => {
-					// A failed test may have left a popup open.
+					// A failed test may have left a popup or the death panel open.
 					while (Game.NumPopups > 0)
 						Game.ClosePopup (Game.UserInterface.ActiveInputUIElement);
+					foreach (ResetUI panel in FindAll<ResetUI> (Game.UserInterface.RootUIElement).ToList ()) {
+						Game.UserInterface.PopActiveInputElement ();
+						panel.Visible = false;
+					}
 					Game.ResumeGame ();
 					Game.SetGameState ("MainMenu");
 				});

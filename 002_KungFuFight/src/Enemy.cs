@@ -168,13 +168,13 @@ namespace KungFuFight
         }
 
         /// <summary>
-        /// Counts down throwSeconds while the hero is 40 to 170 art pixels ahead; true when it is
+        /// Counts down throwSeconds while the hero is 40 to range art pixels ahead; true when it is
         /// time to throw, restarting the countdown at interval.
         /// </summary>
-        protected bool ReadyToThrow(float secondsElapsed, float interval)
+        protected bool ReadyToThrow(float secondsElapsed, float interval, float range = 170)
         {
             float distance = PlayerDistance;
-            if (!Fighting || distance > 170 * PixGame.PixelScale || distance < 40 * PixGame.PixelScale)
+            if (!Fighting || distance > range * PixGame.PixelScale || distance < 40 * PixGame.PixelScale)
                 return false;
 
             throwSeconds -= secondsElapsed;

@@ -29,8 +29,9 @@ namespace KungFuFight
             base.Update(secondsElapsed);
 
             // Always high: a low bottle (bottom on the floor line) would shatter the moment it
-            // is thrown.
-            if (ReadyToThrow(secondsElapsed, 1.6f))
+            // is thrown. The lob lands about 45 art pixels out, so he waits until the hero is
+            // within 110 (from farther it would shatter before reaching him).
+            if (ReadyToThrow(secondsElapsed, 1.6f, 110))
                 Throw(SakeThrown.Pool.ObtainObject(), true);
         }
     }
