@@ -155,6 +155,16 @@ namespace KungFuFight.Tests
 			Frames (framesAfter);
 		}
 
+		/// <summary>The window loses the input focus, as when another window is chosen.</summary>
+		public void LoseFocus ()
+		{
+			byte[] e = new byte[64];
+			BitConverter.GetBytes (0x200).CopyTo (e, 0);
+			e[12] = 13;
+			SDL_PushEvent (e);
+			Frames (2);
+		}
+
 		/// <summary>Drags one touch (the mouse) from a point by dy, in steps.</summary>
 		public void Drag (float x, float y, float dy)
 		{

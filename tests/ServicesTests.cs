@@ -83,6 +83,15 @@ namespace KungFuFight.Tests
 		}
 
 		[Fact]
+		public void LosingTheWindowFocusWritesTheSave ()
+		{
+			driver.ToMainMenu ();
+			File.Delete (SaveFile);
+			driver.LoseFocus ();
+			Assert.True (File.Exists (SaveFile));
+		}
+
+		[Fact]
 		public void TrialBlocksInfiniteFortressAndFightOnLeavesItInTrial ()
 		{
 			driver.ToMainMenu ();

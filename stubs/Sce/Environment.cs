@@ -22,6 +22,9 @@ namespace Sce.PlayStation.Core.Environment
 		/// <summary>Raised when the window is closed, before the process ends.</summary>
 		public static event Action Quitting;
 
+		/// <summary>Raised when the window loses the input focus: the game no longer has control.</summary>
+		public static event Action FocusLost;
+
 		const string Sdl = "libSDL2-2.0.so.0";
 		[DllImport(Sdl)] static extern int SDL_PollEvent(IntPtr sdlEvent);
 		[DllImport(Sdl)] static extern IntPtr SDL_GL_GetCurrentWindow();
@@ -29,7 +32,7 @@ namespace Sce.PlayStation.Core.Environment
 
 		const int SDL_QUIT = 0x100, SDL_WINDOWEVENT = 0x200, SDL_KEYDOWN = 0x300, SDL_KEYUP = 0x301;
 		const int SDL_MOUSEMOTION = 0x400, SDL_MOUSEBUTTONDOWN = 0x401, SDL_MOUSEBUTTONUP = 0x402;
-		const int SDL_WINDOWEVENT_CLOSE = 14, SDL_BUTTON_LEFT = 1, SDL_BUTTON_LMASK = 1;
+		const int SDL_WINDOWEVENT_FOCUS_LOST = 13, SDL_WINDOWEVENT_CLOSE = 14, SDL_BUTTON_LEFT = 1, SDL_BUTTON_LMASK = 1;
 		const int SDLK_RIGHT = 0x4000004F, SDLK_LEFT = 0x40000050, SDLK_DOWN = 0x40000051, SDLK_UP = 0x40000052;
 
 		// SDL_Event is a 56-byte union; read with the field offsets of SDL2's event structs.
@@ -60,8 +63,11 @@ namespace Sce.PlayStation.Core.Environment
 						break;
 					case SDL_WINDOWEVENT:
 						// SDL_WindowEvent: type, timestamp, windowID (u32), event (u8 at 12).
-						if (Marshal.ReadByte(sdlEvent, 12) == SDL_WINDOWEVENT_CLOSE)
+						byte windowEvent = Marshal.ReadByte(sdlEvent, 12);
+						if (windowEvent == SDL_WINDOWEVENT_CLOSE)
 							Quit();
+						else if (windowEvent == SDL_WINDOWEVENT_FOCUS_LOST && FocusLost != null)
+							FocusLost();
 						break;
 					case SDL_KEYDOWN:
 					case SDL_KEYUP:

@@ -26,6 +26,7 @@ namespace PixelEngine
 		{
 			host.pixGame = game;
 			SystemEvents.Quitting += game.Exiting;
+			SystemEvents.FocusLost += game.LostControl;
 		}
 
 		public void Update()
