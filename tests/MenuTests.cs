@@ -21,6 +21,7 @@ namespace KungFuFight.Tests
 		T Find<T> () where T : UIElement { return driver.Get (() => GameDriver.FindAll<T> (G.UserInterface.RootUIElement).First ()); }
 		static int Private (object o, string field) { return (int)o.GetType ().GetField (field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue (o); }
 		static int Selected (UIMenu m) { return (int)typeof (UIMenu).GetField ("selectedIndex", BindingFlags.NonPublic | BindingFlags.Instance).GetValue (m); }
+		static Microsoft.Xna.Framework.Rectangle Box (UIElement e) { UILayout l = e.ContentLayout; return new Microsoft.Xna.Framework.Rectangle ((int)l.Offset.X, (int)l.Offset.Y, (int)l.Width, (int)l.Height); }
 		List<UIElement> Items (UIMenu m) { return driver.Get (() => m is MultiRowMenu ? m.Children.SelectMany (r => ((UIContainer)r).Children).ToList () : m.Children.ToList ()); }
 
 		/// <summary>Chooses a menu item: a tap on it, or the selection moved with the keys and Cross.</summary>
@@ -100,6 +101,25 @@ namespace KungFuFight.Tests
 			ToStartPointMenu (0);
 			Assert.Equal ("TitleSequence", State);
 			driver.ToMainMenu ();
+		}
+
+		[Fact]
+		public void ATapThatClosesAPopupOverAMenuItemDoesNotClickTheItem ()
+		{
+			driver.ToMainMenu ();
+			Choose (G.MainMenu, 0, false);
+			Choose (Find<ModeMenu> (), 0, false);
+			DifficultyMenu menu = Find<DifficultyMenu> ();
+			Choose (menu, 1, false);
+			Assert.Equal (1, Popups);
+			// A point of the popup's Continue button that lies over the Brutal item.
+			UIElement button = driver.Find ("Continue"), brutal = Items (menu)[2];
+			Microsoft.Xna.Framework.Rectangle over = driver.Get (() => Microsoft.Xna.Framework.Rectangle.Intersect (Box (button), Box (brutal)));
+			Assert.False (over.IsEmpty);
+			// Held for a few frames, as a finger is.
+			driver.Drag (over.Center.X, over.Center.Y, 0);
+			Assert.Equal (0, Popups);
+			Assert.Equal ("DifficultyMenu", State);
 		}
 
 		[Fact]

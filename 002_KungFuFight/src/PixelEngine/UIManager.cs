@@ -20,6 +20,8 @@ namespace PixelEngine
 		List<Vector2> releasedPoints = new List<Vector2> ();
 		List<PixGesture> gestures = new List<PixGesture> ();
 		List<TouchButton> pressedButtons = new List<TouchButton> ();
+		// Touches held when the input moved to another element: they press and click nothing until lifted.
+		HashSet<int> consumedTouches = new HashSet<int> ();
 
 		public UIManager()
 		{
@@ -44,12 +46,13 @@ namespace PixelEngine
 		/// <summary>Where touches went down this frame (UIMenu selects the item under them).</summary>
 		internal List<Vector2> TouchPresses { get; private set; }
 
-		/// <summary>Gives input to element until the matching Pop; a button held now does not repeat into it.</summary>
+		/// <summary>Gives input to element until the matching Pop; a button or touch held now does not act on it.</summary>
 		public void PushActiveInputElement(UIElement element)
 		{
 			inputStack.Add (ActiveInputUIElement);
 			ActiveInputUIElement = element;
 			PixGameBase.InputManager.ConsumeHeld ();
+			ConsumeTouches ();
 		}
 
 		public void PopActiveInputElement()
@@ -57,6 +60,14 @@ namespace PixelEngine
 			ActiveInputUIElement = inputStack[inputStack.Count - 1];
 			inputStack.RemoveAt (inputStack.Count - 1);
 			PixGameBase.InputManager.ConsumeHeld ();
+			ConsumeTouches ();
+		}
+
+		void ConsumeTouches()
+		{
+			consumedTouches.UnionWith (touchLast.Keys);
+			touchStart.Clear ();
+			touchLast.Clear ();
 		}
 
 		void Layout()
@@ -108,6 +119,12 @@ namespace PixelEngine
 
 			foreach (TouchData touch in inputManager.Touches)
 			{
+				if (consumedTouches.Contains (touch.ID))
+				{
+					if (touch.Status == TouchStatus.Up)
+						consumedTouches.Remove (touch.ID);
+					continue;
+				}
 				Vector2 point = new Vector2 (touch.X, touch.Y);
 				if (!touchLast.ContainsKey (touch.ID))
 				{
