@@ -115,6 +115,21 @@ namespace KungFuFight.Tests
 		}
 
 		[Fact]
+		public void ARaisedCreditLineStopsTheHeroInTheCredits ()
+		{
+			driver.ToMainMenu ();
+			driver.TapButton ("Credits");
+			driver.WaitForState ("Credits", 60);
+			// Setup: a credit line ahead of the hero, at the raised height CreditDisplay gives it.
+			CreditText line = Place (CreditText.Pool, 100);
+			driver.Run (() => { line.Text = "Alex Rivera"; line.Y = KungFuGame.FloorOffset - line.Height - PixGame.PixelScale * 7; });
+			RunPast (line);
+			Assert.True (driver.Get (() => Hero.Dead), "the hero ran through the credit line");
+			// A death in the credits starts them again.
+			driver.Until (() => !Hero.Dead, 120, "credits restarted");
+		}
+
+		[Fact]
 		public void HeroSwingsOnAChandelierFromATableAndIsFlungOn ()
 		{
 			StartRun ();

@@ -3,8 +3,8 @@ namespace PixelEngine
 	/// <summary>
 	/// A touch button showing a text label on the default button nine-patch (the pressed one while
 	/// pressed or selected in a menu). TextHorizontalPadding is the total added beside the label;
-	/// above and below it a quarter of DefaultTextVerticalPadding each, so a one-line button is
-	/// 1.5 x DefaultTextVerticalPadding (the measured "Yy" height) tall, like a leaderboard row.
+	/// none is added above and below it, so a one-line button is DefaultTextVerticalPadding (the
+	/// measured "Yy" height) tall, and a leaderboard row one and a half times that.
 	/// </summary>
 	public class TextTouchButton : TouchButton
 	{
@@ -23,7 +23,6 @@ namespace PixelEngine
 			{
 				HorizontalAlignment = EHorizontalAlignment.Center,
 				VerticalAlignment = EVerticalAlignment.Center,
-				VerticalPadding = DefaultTextVerticalPadding / 4,
 			};
 			TextHorizontalPadding = DefaultTextHorizontalPadding;
 			Child = label;
