@@ -24,7 +24,6 @@ namespace KungFuFight
         private float throwInterval = 2.5f;
         private float throwSeconds = 0;
         private float heroAttackSeconds = 0;
-        private bool inWorld = false;
         // 1: running for the portcullis, 2: through it (lowered) and leaving the screen.
         private int escapeStage = 0;
         // 1: caught in the tree, 2: fading out before the credits.
@@ -67,16 +66,9 @@ namespace KungFuFight
             Depth = 0.68f;
         }
 
-        public override void AddedToGame()
-        {
-            base.AddedToGame();
-            inWorld = true;
-        }
-
         public override void RemovedFromGame()
         {
             base.RemovedFromGame();
-            inWorld = false;
             // A restart removes him; until the next StartChase rooms spawn as usual.
             charging = false;
         }
@@ -105,7 +97,7 @@ namespace KungFuFight
             speechBubble.PlayText("You'll never catch me!", 2);
             Animation.PlaySequence("RunRight");
 
-            if (!inWorld)
+            if (!InWorld)
             {
                 X = PixGame.Instance.CameraX + PixGame.Instance.ScreenWidth;
                 PixGame.Instance.AddObject(this);

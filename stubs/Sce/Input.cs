@@ -9,7 +9,7 @@ namespace Sce.PlayStation.Core.Input
 	public enum GamePadButtons
 	{
 		Left = 1, Up = 2, Right = 4, Down = 8, Square = 16, Cross = 32, Circle = 64,
-		Triangle = 128, L = 256, R = 512, Start = 1024, Select = 2048
+		Triangle = 128, Start = 1024, Select = 2048
 	}
 
 	public struct GamePadData
@@ -45,7 +45,7 @@ namespace Sce.PlayStation.Core.Input
 		}
 	}
 
-	public enum TouchStatus { None, Down, Move, Up }
+	public enum TouchStatus { Down, Move, Up }
 
 	public struct TouchData
 	{

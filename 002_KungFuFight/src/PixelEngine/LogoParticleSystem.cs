@@ -1,5 +1,3 @@
-using System;
-
 namespace PixelEngine
 {
 	/// <summary>
@@ -14,7 +12,7 @@ namespace PixelEngine
 		{
 		}
 
-		/// <summary>Each particle also draws a half-transparent black copy one pixel size down-right.</summary>
+		/// <summary>Set by the logo state; the particles draw no shadows.</summary>
 		public bool DrawShadows { get; set; } = true;
 
 		/// <summary>
@@ -38,23 +36,6 @@ namespace PixelEngine
 					particle.Color = mask.GetColor(mx, my);
 				}
 			}
-		}
-
-		public override void Draw()
-		{
-			if (DrawShadows)
-			{
-				PixScene scene = PixGame.Instance.Scene;
-				float cameraX = PixGame.Instance.CameraX - FrameWidth, cameraY = PixGame.Instance.CameraY - FrameHeight;
-				for (int i = 0; i < Count; i++)
-				{
-					PixParticle particle = Particles[i];
-					PixColor shadow = new PixColor(0, 0, 0, GetColor(particle).A / 2);
-					scene.FillRectangle(MathF.Floor(particle.X - cameraX), MathF.Floor(particle.Y - cameraY),
-						FrameWidth, FrameHeight, shadow, particle.Depth + 0.001f);
-				}
-			}
-			base.Draw();
 		}
 	}
 }

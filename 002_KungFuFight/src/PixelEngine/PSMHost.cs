@@ -1,6 +1,7 @@
 using System;
 using Microsoft.Xna.Framework;
 using Sce.PlayStation.Core.Environment;
+using Store;
 
 namespace PixelEngine
 {
@@ -27,6 +28,7 @@ namespace PixelEngine
 			host.pixGame = game;
 			SystemEvents.Quitting += game.Exiting;
 			SystemEvents.FocusLost += game.LostControl;
+			TrialStore.Purchased += game.GamePurchased;
 		}
 
 		public void Update()

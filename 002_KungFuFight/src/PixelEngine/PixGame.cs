@@ -332,10 +332,7 @@ namespace PixelEngine
 		/// <summary>Image by manifest name; an unknown name throws KeyNotFoundException.</summary>
 		public PixImage GetImage(string name)
 		{
-			PixImage image;
-			if (!images.TryGetValue(name, out image))
-				throw new KeyNotFoundException("No image named \"" + name + "\" in the loaded image manifests");
-			return image;
+			return images[name];
 		}
 
 		/// <summary>Loads a font (path under Content/ without extension, e.g. "Fonts\\Retroville-2").</summary>

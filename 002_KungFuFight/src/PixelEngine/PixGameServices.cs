@@ -19,15 +19,6 @@ namespace PixelEngine
 		float masterVolume = 1, musicVolume = 1;
 		bool musicEnabled = true;
 
-		// Runs with every PixGame constructor: the store reports a purchase through its event.
-		readonly bool storeListening = ListenToStore();
-
-		static bool ListenToStore()
-		{
-			TrialStore.Purchased += () => Instance.GamePurchased();
-			return true;
-		}
-
 		#region Sound and music
 
 		public float MasterVolume

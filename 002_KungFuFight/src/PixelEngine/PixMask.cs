@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 
 namespace PixelEngine
@@ -9,9 +8,6 @@ namespace PixelEngine
 	/// </summary>
 	public class PixMask
 	{
-		/// <summary>Pixels read back from textures that were loaded without readable pixels.</summary>
-		static readonly Dictionary<PixImage, Color[]> readPixels = new Dictionary<PixImage, Color[]>();
-
 		readonly Color[] pixels;
 
 		internal readonly int Width;
@@ -22,12 +18,6 @@ namespace PixelEngine
 			Width = image.Width;
 			Height = image.Height;
 			pixels = image.Pixels;
-			if (pixels == null && !readPixels.TryGetValue(image, out pixels))
-			{
-				pixels = new Color[Width * Height];
-				image.Texture.GetData(pixels);
-				readPixels[image] = pixels;
-			}
 		}
 
 		public int MaskOffsetX { get; set; }
