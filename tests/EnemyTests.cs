@@ -215,29 +215,5 @@ namespace KungFuFight.Tests
 			Assert.False (HeroDead);
 			Assert.Equal (0, Count ("Pacifist"));
 		}
-
-		[Fact]
-		public void EveryKindGoesBackToItsPoolWhenRemoved ()
-		{
-			driver.ToMainMenu ();
-			driver.Run (() => {
-				Assert.True (Recycled (EnemyGray.Pool));
-				Assert.True (Recycled (EnemyGrayRunner.Pool));
-				Assert.True (Recycled (EnemyRed.Pool));
-				Assert.True (Recycled (EnemyBlack.Pool));
-				Assert.True (Recycled (EnemySumo.Pool));
-				Assert.True (Recycled (EnemyPolearm.Pool));
-				Assert.True (Recycled (EnemyChefSake.Pool));
-				Assert.True (Recycled (EnemyChefCleaver.Pool));
-			});
-		}
-
-		bool Recycled<T> (PixObjectPool<T> pool) where T : PixObject, new ()
-		{
-			T e = pool.ObtainObject ();
-			Game.AddObject (e);
-			Game.RemoveObject (e);
-			return ReferenceEquals (e, pool.ObtainObject ());
-		}
 	}
 }

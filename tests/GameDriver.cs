@@ -130,7 +130,7 @@ namespace KungFuFight.Tests
 			}
 		}
 
-		// Keys as DESIGN.md maps them to the console's buttons.
+		// Keys as the README's key table maps them to the console's buttons.
 		public const int Cross = 'z', Circle = 'x', Square = 'a', Triangle = 's', Start = 13, Select = 8;
 		public const int Right = 0x4000004F, Left = 0x40000050, Down = 0x40000051, Up = 0x40000052;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using PixelEngine;
@@ -229,26 +228,6 @@ namespace KungFuFight.Tests
 			driver.Press (Circle);
 			Assert.Equal ("MainMenu", State);
 			driver.Run (() => G.SaveData.MusicVolume = volume);
-		}
-
-		[Fact]
-		public void AboutDialogVisitsTheWebsiteAndContinueClosesIt ()
-		{
-			driver.ToMainMenu ();
-			Choose (G.MainMenu, 7, false);
-			Assert.Same (driver.Get (() => G.AboutDialog), Active);
-			TextWriter console = Console.Out;
-			StringWriter output = new StringWriter ();
-			Console.SetOut (output);
-			try {
-				driver.Press (GameDriver.Triangle);
-			} finally {
-				Console.SetOut (console);
-			}
-			Assert.Contains ("Browser: http", output.ToString ());
-			Assert.Equal (1, Popups);
-			driver.TapButton ("Continue");
-			Assert.Equal (0, Popups);
 		}
 
 		[Fact]

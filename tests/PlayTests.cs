@@ -168,7 +168,7 @@ namespace KungFuFight.Tests
 				driver.Press (GameDriver.Down, 2);
 				Assert.True (driver.Get (() => Hero.Gravity > 0 && Hero.DY > 0), "Drop did not let go of the ceiling");
 			} finally {
-				driver.Run (() => Store.TrialStore.SetUnpaidByTest ());
+				driver.Run (() => { Store.TrialStore.SetUnpaidByTest (); Game.MainMenu.UpdateTrialSensitiveUI (); });
 				driver.ToMainMenu ();
 			}
 		}

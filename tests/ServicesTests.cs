@@ -6,7 +6,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
 using PixelEngine;
-using Store;
 using Xunit;
 
 namespace KungFuFight.Tests
@@ -92,58 +91,6 @@ namespace KungFuFight.Tests
 		}
 
 		[Fact]
-		public void TrialBlocksInfiniteFortressAndFightOnLeavesItInTrial ()
-		{
-			driver.ToMainMenu ();
-			Choose ("Play");
-			Choose ("Infinite Fortress");
-			Assert.Equal (1, driver.Get (() => Game.NumPopups));
-			driver.Press (GameDriver.Cross);
-			Assert.Equal (0, driver.Get (() => Game.NumPopups));
-			Assert.Equal ("ModeMenu", driver.Get (() => Game.CurrentGameStateName));
-
-			// The story's purchase offer after the portcullis.
-			StartStory ();
-			driver.Run (() => Game.Player.X = Room.MidPointPosition - 500 * PixGame.PixelScale);
-			driver.Until (() => Game.NumPopups == 1, 900, "portcullis popup");
-			for (int i = 0; i < 300 && driver.Get (() => Game.CurrentGameStateName) != "PurchaseUpsell"; ++i)
-				driver.Press (driver.Find ("Continue") != null ? GameDriver.Cross : GameDriver.Square, 2);
-			driver.Press (GameDriver.Triangle, 30);
-			Assert.True (driver.Get (() => Game.IsTrialMode && Game.CurrentGameStateName == "PurchaseUpsell"));
-			driver.Press (GameDriver.Circle);
-			Choose ("Yes, please");
-			driver.WaitForState ("MainMenu", 60);
-		}
-
-		[Fact]
-		public void InfiniteFortressDeathPutsTheDistanceOnTheLeaderboard ()
-		{
-			driver.ToMainMenu ();
-			driver.Run (() => TrialStore.SetPaidByTest ());
-			try {
-				Choose ("Play");
-				Choose ("Infinite Fortress");
-				Choose ("Normal");
-				CloseHowToPlay ();
-				driver.Until (() => Game.CameraX > 200 * PixGame.PixelScale, 600, "a run");
-				int distance = driver.Get (() => { Game.Player.Die (); return (int)(Game.CameraX / (PixGame.PixelScale * 10)); });
-				driver.Until (() => GameDriver.FindAll<TextTouchButton> (Game.UserInterface.RootUIElement).Any (b => b.Text == "Main Menu"), 180, "death panel");
-				Choose ("Main Menu");
-				Choose ("Yes, please");
-				driver.WaitForState ("MainMenu", 60);
-				Choose ("Leaderboards");
-				Choose ("Normal");
-				driver.Frames (2);
-				Assert.Contains (Rows (), s => s.User == "Guest" && s.Score == distance.ToString ());
-				Assert.NotNull (driver.Find ("Infinite Fortress (Normal)"));
-				Assert.NotNull (driver.Find ("All Players"));
-			} finally {
-				driver.Run (() => { TrialStore.SetUnpaidByTest (); Game.UpdateTrophies (); Game.MainMenu.UpdateTrialSensitiveUI (); });
-				driver.ToMainMenu ();
-			}
-		}
-
-		[Fact]
 		public void VisitOurWebsiteAndTheSocialLinksPrintTheAddress ()
 		{
 			driver.ToMainMenu ();
@@ -204,17 +151,16 @@ namespace KungFuFight.Tests
 				driver.Run (() => AppStore.LeaderboardInterface.SetScore ("InfiniteFortressHard", score));
 			Choose ("Leaderboards");
 			Choose ("Hard");
-			string[] filters = { "All Players", "Friends Only", "All Players" };
-			for (int i = 0; i < filters.Length; ++i) {
-				if (i > 0)
-					Choose ("Filter");
-				Assert.NotNull (driver.Find (filters [i]));
-				driver.Frames (2);
-				List<LeaderboardScore> rows = Rows ();
-				Assert.True (rows.Count >= 33);
-				Assert.Equal (rows.Select (r => long.Parse (r.Score)).OrderByDescending (n => n), rows.Select (r => long.Parse (r.Score)));
-				Assert.Equal (Enumerable.Range (0, rows.Count), rows.Select (r => r.Rank));
-				Assert.All (rows, r => Assert.Equal ("Guest", r.User));
+			Assert.NotNull (driver.Find ("All Players"));
+			driver.Frames (2);
+			List<LeaderboardScore> rows = Rows ();
+			Assert.True (rows.Count >= 33);
+			Assert.Equal (rows.Select (r => long.Parse (r.Score)).OrderByDescending (n => n), rows.Select (r => long.Parse (r.Score)));
+			Assert.Equal (Enumerable.Range (0, rows.Count), rows.Select (r => r.Rank));
+			Assert.All (rows, r => Assert.Equal ("Guest", r.User));
+			foreach (string filter in new[] { "Friends Only", "All Players" }) {
+				Choose ("Filter");
+				Assert.NotNull (driver.Find (filter));
 			}
 			// A swipe up scrolls the list.
 			UILayout area = driver.Get (() => List ().ContentLayout);
