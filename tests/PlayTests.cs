@@ -75,6 +75,19 @@ namespace KungFuFight.Tests
 		}
 
 		[Fact]
+		public void HeroStillJumpsOnTheFrameAfterRunningOffATable ()
+		{
+			StartRun ();
+			TableFoodNoChandalier table = Place (TableFoodNoChandalier.Pool, 300);
+			PressBefore (table, 30, GameDriver.Up);
+			driver.Until (() => Hero.DY == 0 && Hero.Y + Hero.Height <= table.Y + 1, 60, "hero on the table");
+			// The first frame falling off the table's end: his contact grace still lets him jump.
+			driver.Until (() => Hero.DY > 0 && Hero.X > table.X + table.Width / 2, 60, "hero off the table");
+			driver.Press (GameDriver.Up, 0);
+			Assert.True (driver.Get (() => !Hero.Dead && Hero.DY < 0), "the hero could not jump just after leaving the table");
+		}
+
+		[Fact]
 		public void HeroSlidesUnderWallSpikes ()
 		{
 			StartRun ();

@@ -167,6 +167,7 @@ namespace KungFuFight
             ducking = false;
             jumping = false;
             handOverHand = false;
+            swinging = false;
             // Reset on every Initialize, and AddedToGame calls Initialize, so set TutorialEnabled
             // and DoTrophies only after the player has been added.
             tutorialEnabled = false;
@@ -229,7 +230,7 @@ namespace KungFuFight
             bool wasColliding = colliding;
             colliding = false;
 
-            collideSeconds -= 1;
+            collideSeconds -= secondsElapsed;
             if (collideSeconds < 0)
                 collideSeconds = 0;
 
