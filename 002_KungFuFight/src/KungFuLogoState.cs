@@ -130,9 +130,9 @@ namespace KungFuFight
             ImplodeParticle implode = new ImplodeParticle { StartScale = 5, ImplodeSeconds = 0.25f };
             logoParticleSystem.AddParticleType(name, implode);
 
-            // The centre adds the unscaled image half-size to an already scaled screen position.
-            implode.CenterX = centerX + image.Width / 2;
-            implode.CenterY = centerY + image.Height / 2;
+            // The centre is the word's middle: its drawables are drawn at PixelScale.
+            implode.CenterX = centerX + image.Width * PixGame.PixelScale / 2;
+            implode.CenterY = centerY + image.Height * PixGame.PixelScale / 2;
 
             logoParticleSystem.EmitParticles(name, mask, (int)centerX, (int)centerY, false, 1f);
 

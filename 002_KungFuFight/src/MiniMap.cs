@@ -74,7 +74,7 @@ namespace KungFuFight
 			checkPoints.Add (pos);
 		}
 		
-		int lastDistance = 0;
+		int lastDistance = -1;
 		/// <summary>
 		/// The text is rebuilt only when the value changes, which avoids reformatting the same
 		/// number every frame.

@@ -38,9 +38,10 @@ namespace KungFuFight
 
         public PixCollidableText()
         {
-            // Scale is read once here, so a later SetFont call leaves existing texts at their old
-            // scale.
+            // Scale and font are read once here, so a later SetFont call leaves existing texts at
+            // their old scale and font.
             Scale = PixCollidableText.textScale;
+            Font = PixCollidableText.font;
 
             // Joining the "Obstacle" group lets each credit line act as a platform the hero can
             // land on.

@@ -147,6 +147,7 @@ namespace KungFuFight
 
             //reset the display state
             this.displayState = ETrophyDisplayState.FadingIn;
+            this.secondsSoFar = 0f;
             // Sets Alpha to 0 ahead of the fade-in.
             this.Alpha = 0f;
         }
