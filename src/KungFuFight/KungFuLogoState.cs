@@ -71,9 +71,9 @@ namespace KungFuFight
             logoParticleSystem = new LogoParticleSystem(scale);
             logoParticleSystem.DrawShadows = false;
 
-            // Each word runs implode (0.2s), sound (0.05s), then shake and hold (0.7s). The
-            // drawable becomes visible at the start of the next word's step, after its particles
-            // have settled. In total the sequence lasts 1 + 3×0.95 + 0.25 + 1 = 5.1 seconds.
+            // Each word runs implode (0.2s), sound (0.05s), then shake and hold (0.7s; 1.2s for the
+            // last word). The drawable becomes visible at the start of the next word's step, after
+            // its particles have settled. In total the sequence lasts 1 + 2×0.95 + 1.45 + 1 = 5.35 seconds.
             sequence = new ScriptedSequence
             {
                 Steps = new SequenceStep[]
@@ -124,17 +124,17 @@ namespace KungFuFight
         /// Only one word's particles are live at a time, because the system is cleared before each
         /// new particle type is added.
         /// </summary>
-        private void Implode(string name, PixImage image, PixMask mask, float centerX, float centerY)
+        private void Implode(string name, PixImage image, PixMask mask, float x, float y)
         {
             logoParticleSystem.Clear();
             ImplodeParticle implode = new ImplodeParticle { StartScale = 5, ImplodeSeconds = 0.25f };
             logoParticleSystem.AddParticleType(name, implode);
 
             // The centre is the word's middle: its drawables are drawn at PixelScale.
-            implode.CenterX = centerX + image.Width * PixGame.PixelScale / 2;
-            implode.CenterY = centerY + image.Height * PixGame.PixelScale / 2;
+            implode.CenterX = x + image.Width * PixGame.PixelScale / 2;
+            implode.CenterY = y + image.Height * PixGame.PixelScale / 2;
 
-            logoParticleSystem.EmitParticles(name, mask, (int)centerX, (int)centerY, false, 1f);
+            logoParticleSystem.EmitParticles(name, mask, (int)x, (int)y, false, 1f);
 
             PixGame.Instance.PlaySound("Thwack");
         }
