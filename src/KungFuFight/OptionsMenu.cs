@@ -156,8 +156,8 @@ namespace KungFuFight
     }
 
     /// <summary>
-    /// Toggles a bool property. text1 is shown for false and text2 for true, after invert is
-    /// applied, so with invert set a true property shows text1.
+    /// Toggles a bool property. falseText is shown for false and trueText for true, after invert is
+    /// applied, so with invert set a true property shows falseText.
     /// </summary>
     public class BooleanOptionsMenuItem : OptionsMenuItem
     {
@@ -165,15 +165,15 @@ namespace KungFuFight
         private string property;
 
         private bool invert;
-        private string text1;
-        private string text2;
+        private string falseText;
+        private string trueText;
 
-        public BooleanOptionsMenuItem(string name, object srcObject, string property, string text1, string text2, bool invert) : base(name)
+        public BooleanOptionsMenuItem(string name, object srcObject, string property, string falseText, string trueText, bool invert) : base(name)
         {
             this.srcObject = srcObject;
             this.property = property;
-            this.text1 = text1;
-            this.text2 = text2;
+            this.falseText = falseText;
+            this.trueText = trueText;
             this.invert = invert;
 
             valueTextBlock = new TextTouchButton("MenuSelect", "Blah");
@@ -205,11 +205,11 @@ namespace KungFuFight
             }
             if(value)
             {
-                ValueTextBlock.Text = text2;
+                ValueTextBlock.Text = trueText;
             }
             else
             {
-                ValueTextBlock.Text = text1;
+                ValueTextBlock.Text = falseText;
             }
         }
 
@@ -278,7 +278,7 @@ namespace KungFuFight
             if (inputManager.WasClicked("MenuLeft"))
             {
                 PixGame.Instance.PlaySound("MenuSelect");
-                // Clamping keeps the value in range: 0.95 plus 0.1 stores 1.0.
+                // Clamping keeps the value in range: 0.05 minus 0.1 stores 0.
                 SetValue(PixUtil.Clamp(GetValue() - 0.1f, 0, 1));
             }
             else if (inputManager.WasClicked("MenuRight"))
