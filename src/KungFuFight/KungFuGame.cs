@@ -491,8 +491,6 @@ namespace KungFuFight {
 			InputManager.SetButtonImage (GamePadButtons.Square, GetImage ("ButtonSquare"));
 			InputManager.SetButtonImage (GamePadButtons.Triangle, GetImage ("ButtonTriangle"));
 			
-			bool depth = true;
-			
 			player = new Player ();
 						
 			mainDock = new Dock ();
@@ -520,10 +518,6 @@ namespace KungFuFight {
 				if (BaseCameraY > -5* PixelScale) {
 					BaseCameraY = 0;
 				}
-			}
-
-			if (UseTouchControls) {
-				depth = true;
 			}
 
 			inputButtonStack = new VerticalStack ();
@@ -825,7 +819,6 @@ namespace KungFuFight {
 			AddGameState ("PurchaseUpsell", new PurchaseUpsellState (purchaseDisplay));
 
 			Instance.FadeIn (0);
-			depth = true;
 			
 			SetGameState ("BrarafenLogo");
 		}
@@ -888,8 +881,8 @@ namespace KungFuFight {
 				PixSaveState.Save ();
 			}
 			
-			if (((PixGameBase)PixGame.Instance).CurrentGameStateName == "PurchaseUpsell") {
-				((PixGameBase)PixGame.Instance).ResumeGame ();
+			if (PixGame.Instance.CurrentGameStateName == "PurchaseUpsell") {
+				PixGame.Instance.ResumeGame ();
 				PopGameState ();
 			}
 		}
@@ -899,7 +892,7 @@ namespace KungFuFight {
 		/// only when a save was actually loaded.
 		/// </summary>
 		public void ReadSaveData () {
-			if (((PixGameBase)PixGame.Instance).StorageIsAvailable) {
+			if (PixGame.Instance.StorageIsAvailable) {
 				try {
 					saveData = (SaveData)ReadSaveData ("SaveGame", typeof (SaveData));
 				}
@@ -939,21 +932,15 @@ namespace KungFuFight {
 				trophy.Awarded = false;
 			}
 			
-			string name;
-			
 			//saveData is sometimes null here when the trophy case is shown
 			if (saveData != null) {
-				foreach (string currentName in saveData.UnlockedTrophies) {
-					name = currentName;
-				
+				foreach (string name in saveData.UnlockedTrophies) {
 					if (trophies.ContainsKey (name)) {
 						trophies [name].Unlocked = true;
 					}
 				}
 				
-				foreach (string currentName in saveData.AwardedTrophies) {
-					name = currentName;
-				
+				foreach (string name in saveData.AwardedTrophies) {
 					if (trophies.ContainsKey (name)) {
 						trophies [name].Unlocked = true;
 						trophies [name].Awarded = true;
@@ -980,8 +967,8 @@ namespace KungFuFight {
 		}
 
 		/// <summary>
-		/// Returns the fraction of trophy points earned. Only NoCigar and the three completion
-		/// trophies set Points here, 80 in all, so winning Normal alone gives 0.25. If every trophy
+		/// Returns the fraction of trophy points earned. NoCigar and the three completion
+		/// trophies are worth 20 points each, the others Trophy's default 10. If every trophy
 		/// had 0 points, the float division would give NaN.
 		/// </summary>
 		public float GetTrophyScore () {
@@ -1272,17 +1259,17 @@ namespace KungFuFight {
 				AppStore.AdInterface.HideBanner ("TopBanner");
 			}
 			
-			Instance.SkyBackdrop.SetScreenRectangle (new Rectangle (0, -BaseCameraY, ((PixGameBase)PixGame.Instance).ScreenWidth, PixelScale * 56));
+			Instance.SkyBackdrop.SetScreenRectangle (new Rectangle (0, -BaseCameraY, PixGame.Instance.ScreenWidth, PixelScale * 56));
                         
 			// The first run shows How To Play over a taller sky, then restores the 56-row sky and
 			// resumes when the tutorial closes.
 			if (saveData.ShowHowTo) {
-				Instance.SkyBackdrop.SetScreenRectangle (new Rectangle (0, -BaseCameraY, ((PixGameBase)PixGame.Instance).ScreenWidth, PixelScale * 96));
+				Instance.SkyBackdrop.SetScreenRectangle (new Rectangle (0, -BaseCameraY, PixGame.Instance.ScreenWidth, PixelScale * 96));
 
 				PauseGame ();
 				PixGame.Instance.PushGameState ("HowToPlay", false, delegate {
 					ResumeGame();
-					Instance.SkyBackdrop.SetScreenRectangle (new Rectangle (0, -BaseCameraY, ((PixGameBase)PixGame.Instance).ScreenWidth, PixelScale * 56));
+					Instance.SkyBackdrop.SetScreenRectangle (new Rectangle (0, -BaseCameraY, PixGame.Instance.ScreenWidth, PixelScale * 56));
 				});
 			}
 			
@@ -1343,8 +1330,8 @@ namespace KungFuFight {
 
 		/// <summary>
 		/// Adds one toward the trophy's goal and awards it once NumberAcheived reaches
-		/// NumberToAchieve. A trophy without a NumberToAchieve value is awarded on the first bump
-		/// if that value defaults to 0. Returns true only when this call awarded the trophy, and
+		/// NumberToAchieve. A trophy without a NumberToAchieve value is awarded on the first bump,
+		/// as that value defaults to 1. Returns true only when this call awarded the trophy, and
 		/// throws KeyNotFoundException for an unknown name.
 		/// </summary>
 		public bool BumpTrophy (string name) {
@@ -1408,7 +1395,7 @@ namespace KungFuFight {
 
 		public void ShowBackButton () {
 			backButton.Visible = true;
-			((PixGameBase)PixGame.Instance).UserInterface.NeedLayoutUpdate = true;
+			PixGame.Instance.UserInterface.NeedLayoutUpdate = true;
 		}
 
 		public void HideBackButton () {
@@ -1421,7 +1408,7 @@ namespace KungFuFight {
 		/// rooms only advance when not paused.
 		/// </summary>
 		public override void Update (float secondsElapsed) {
-			bool depth = false;
+			bool pauseRequested = false;
 			
 			// A fade started by StopMusic(true) only counts down here; the music is stopped once
 			// the 0.5 seconds have run out.
@@ -1489,16 +1476,16 @@ namespace KungFuFight {
 				
 				miniMap.SetDistance (distance / 10);
 				
-				float stat = CameraX / (PixelScale * 10);	
+				float position = CameraX / (PixelScale * 10);	
 				// statChange is the metres moved since the last frame. Only forward steps under 10
 				// count, so the jump from -10000 after StopGame, or a checkpoint warp, does not
 				// add a large distance to the stats.
-				float statChange = stat - lastPosition;
+				float statChange = position - lastPosition;
 				int actualDistance = distance / 10;
 
 				stats.SetDistance (actualDistance, statChange > 0 && statChange < 10 ? statChange : 0);
 				
-				lastPosition = stat;
+				lastPosition = position;
 				
 				// BumpTrophy returns early once a trophy is awarded, so calling it every frame
 				// past the threshold is harmless. These trophies have no NumberToAchieve set.
@@ -1518,20 +1505,20 @@ namespace KungFuFight {
 			pixelParticlSystem.Update (secondsElapsed);
 			dustParticleSystem.Update (secondsElapsed);
 
-			// depth is set to false at the top of this method, so this block never runs.
-			if (depth) {
+			// pauseRequested is set to false at the top of this method, so this block never runs.
+			if (pauseRequested) {
 				PauseGame ();
 
-				depth = false;
+				pauseRequested = false;
 			}
 		}
 
-		PixDrawable blah = null;
+		PixDrawable blackBar = null;
 
 		public override void DrawImages () {
-			if (blah == null) {
-				blah = new PixDrawable () { Image = PixImageGen.CreateSinglePixelImage (PixColor.Black), Y = 384, Depth = 0, DrawAbsolute = true };
-				blah.SrcRectangle = new Rectangle (0, 0, 800, 96);
+			if (blackBar == null) {
+				blackBar = new PixDrawable () { Image = PixImageGen.CreateSinglePixelImage (PixColor.Black), Y = 384, Depth = 0, DrawAbsolute = true };
+				blackBar.SrcRectangle = new Rectangle (0, 0, 800, 96);
 			}
 
 			// Rooms are also drawn while InGame is suspended under another state, such as the
