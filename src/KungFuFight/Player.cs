@@ -108,7 +108,7 @@ namespace KungFuFight
             // 19.5 × PixelScale above the floor.
             jumpVelocity = -225 * PixGame.PixelScale;
 
-            Animation = new PixAnimation(PixGame.Instance.GetImage("HeroRun"), 12 * PixGame.PixelScale, 12 * PixGame.PixelScale); ;
+            Animation = new PixAnimation(PixGame.Instance.GetImage("HeroRun"), 12 * PixGame.PixelScale, 12 * PixGame.PixelScale);
             Animation.AddSequence("Stand", new int[] { 0 }, 0f, false);
             Animation.AddSequence("Walk", new int[] { 1, 2 }, 6, true);
             Animation.AddSequence("Run", new int[] { 1, 2 }, runAnimationSpeed, true);
@@ -326,10 +326,10 @@ namespace KungFuFight
                 {
                     // Slide-breakable props only break while ducking. They are checked under their
                     // own group, separate from Obstacle.
-                    SlideBreakableObstacle breakKB = base.Scene.CheckCollision(this, "SlideBreakableObstacle") as SlideBreakableObstacle;
-                    if (breakKB != null)
+                    SlideBreakableObstacle breakable = base.Scene.CheckCollision(this, "SlideBreakableObstacle") as SlideBreakableObstacle;
+                    if (breakable != null)
                     {
-                        breakKB.Break();
+                        breakable.Break();
                         if (doTrophies)
                         {
                             KungFuGame.Instance.BumpTrophy("BadHouseguest");

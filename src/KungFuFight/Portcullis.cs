@@ -40,7 +40,7 @@ namespace KungFuFight
                     new SequenceStep{StartAction = ()=>{
                         KungFuGame.Instance.ShowPopup(portcullisUI);
                         KungFuGame.Instance.Player.SpeechBubble.SpeechText.Append("I must go on!");
-                    }, FinishCheck= (param0) =>{
+                    }, FinishCheck= (stepSeconds) =>{
                             // The check is strictly greater than 1, so progress must pass full
                             // before the player slides under.
                             return buttonMash.Progress > 1;

@@ -91,14 +91,14 @@ namespace KungFuFight
 
         private void EmitDrop()
         {
-            int xAmount = (int)PixGame.Instance.CameraX + PixGameBase.Random.Next(PixGame.Instance.ScreenWidth);
+            int dropX = (int)PixGame.Instance.CameraX + PixGameBase.Random.Next(PixGame.Instance.ScreenWidth);
             // Drops outside the rain's horizontal range are skipped, not moved, so edges get
             // thinner rain.
-            if (xAmount < minX || xAmount > maxX)
+            if (dropX < minX || dropX > maxX)
                 return;
 
             Emit("Raindrop",
-                xAmount,
+                dropX,
                 -4,
                 0.2f + PixGameBase.Random.Next() * 0.6f);
         }

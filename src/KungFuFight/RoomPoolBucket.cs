@@ -16,9 +16,9 @@ namespace KungFuFight
         /// <summary>
         /// Hides the base Add to return this type, so calls can be chained with the enemy helpers.
         /// </summary>
-        public RoomPoolBucket Add(IPixObjectPool pool, int num)
+        public RoomPoolBucket Add(IPixObjectPool pool, int count)
         {
-            base.Add(pool, num);
+            base.Add(pool, count);
             return this;
         }
 

@@ -145,7 +145,7 @@ namespace KungFuFight
         /// </summary>
         public StatsData Stats { get { return stats; } set { stats = value; } }
         public bool RumbleEnabled { get { return rumbleEnabled; } set { rumbleEnabled = value; } }
-        public float MusicVolume { get { return masterVolume; } set { masterVolume = value; } }
+        public float MusicVolume { get { return musicVolume; } set { musicVolume = value; } }
         public bool MusicEnabled { get { return musicEnabled; } set { musicEnabled = value; } }
         public bool MusicOverrideEnabled { get { return musicOverrideEnabled; } set { musicOverrideEnabled = value; } }
         public bool TutorialEnabled { get { return tutorialEnabled; } set { tutorialEnabled = value; } }
@@ -163,7 +163,7 @@ namespace KungFuFight
         /// master volume rather than fixed values.
         /// </summary>
         bool rumbleEnabled = PixGame.InputManager.RumbleEnabled;
-        float masterVolume = PixGame.Instance.MasterVolume;
+        float musicVolume = PixGame.Instance.MasterVolume;
         bool musicEnabled = true;
         bool musicOverrideEnabled = false;
         bool tutorialEnabled = true;

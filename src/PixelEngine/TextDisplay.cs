@@ -32,11 +32,11 @@ namespace PixelEngine
 			secondsSoFar = 0;
 		}
 
-		// Start fading out in the next fadeMS milliseconds.
-		public void FadeOut(float fadeMS)
+		// Start fading out over the next fadeSeconds seconds.
+		public void FadeOut(float fadeSeconds)
 		{
 			fadingIn = false;
-			fadeSeconds = fadeMS;
+			this.fadeSeconds = fadeSeconds;
 			secondsSoFar = 0;
 		}
 
