@@ -104,7 +104,7 @@ namespace KungFuFight
             rankBlock.Text = rankNames[(int)Math.Floor(percentComplete*4)];
             gamerPicture.Image = gamerImage;
 
-            (PixGame.Instance as PixGame).UserInterface.NeedLayoutUpdate = true;
+            PixGame.Instance.UserInterface.NeedLayoutUpdate = true;
         }
     }
 }

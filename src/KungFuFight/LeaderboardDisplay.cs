@@ -225,8 +225,6 @@ namespace KungFuFight
 			if (items == null)
 				return;
 
-			float seconds = PixGame.Instance.SecondsElapsed;
-
 			// Clamp the drag offset to [0, maxOffset]; maxOffset is zero when all rows fit.
 			// Example: 10 rows of 60 in a 400-high view give maxOffset 200.
 			if (offset < 0)

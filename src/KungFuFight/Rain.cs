@@ -173,7 +173,7 @@ namespace KungFuFight
             if (framesSoFar < transitionFrames)
             {
                 framesSoFar += 1;
-                SetStrength(PixUtil.Lerp(previousStrength, newStrength,  (float) framesSoFar / (float)transitionFrames));
+                SetStrength(PixUtil.Lerp(previousStrength, newStrength,  (float) framesSoFar / transitionFrames));
             }
             rainParticles.Update(secondsElapsed);
         }

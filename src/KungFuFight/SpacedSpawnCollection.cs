@@ -42,7 +42,7 @@ namespace KungFuFight
         private void GetNextSpawn()
         {
             // Jitter is applied to a copy, so the fixed grid in nextSpawnAbs does not drift.
-            nextSpawn = (int)PixGameBase.Random.RandomBracket((float)nextSpawnAbs, (float)deltaX);
+            nextSpawn = (int)PixGameBase.Random.RandomBracket(nextSpawnAbs, deltaX);
         }
 
         public override PixCollidableObject Update()
@@ -56,7 +56,7 @@ namespace KungFuFight
                     pixObj.X = nextSpawn;
                     // A YOffset of 0 keeps the object's own Y.
                     if (yOffset != 0)
-                        pixObj.Y = PixGameBase.Random.RandomBracket((float)yOffset, (float)deltaY);
+                        pixObj.Y = PixGameBase.Random.RandomBracket(yOffset, deltaY);
                 }
                 // The slot advances even when the bucket skips spawning, so gaps keep the spacing.
                 nextSpawnAbs += spawnInterval;

@@ -128,7 +128,7 @@ namespace KungFuFight
             // pool through RemovedFromGame.
             if (X < PixGame.Instance.CameraX - Animation.SpriteWidth)
             {
-                (PixGame.Instance as PixGame).RemoveObject(this);
+                PixGame.Instance.RemoveObject(this);
             }
         }
 
@@ -458,7 +458,7 @@ namespace KungFuFight
             // Places the item at a random spot along the table, as long as Next yields a value
             // from 0 to 1, so the item never passes the right edge.
             breakable.X = X + PixGameBase.Random.Next() * (Width - breakable.Width);
-            (PixGame.Instance as PixGame).AddObject(breakable);
+            PixGame.Instance.AddObject(breakable);
 
             chandalier = null;
             if (hasChandalier && chandalierBucket.Choose())
@@ -467,7 +467,7 @@ namespace KungFuFight
                 // The chandelier is put ten scaled pixels past the table's right edge. It is not
                 // tracked for removal, and it removes itself once it scrolls off-screen.
                 chandalier.X = X + Width + PixGame.PixelScale * 10;                
-                (PixGame.Instance as PixGame).AddObject(chandalier);
+                PixGame.Instance.AddObject(chandalier);
             }
         }
 
@@ -484,7 +484,7 @@ namespace KungFuFight
             // pool, so removing it again would release it twice.
             if (breakable != null && !breakable.Broken)
             {
-                (PixGame.Instance as PixGame).RemoveObject(breakable);
+                PixGame.Instance.RemoveObject(breakable);
             }
             // Subclasses return themselves to their own typed pool here.
             ReleaseToPool();
@@ -504,7 +504,7 @@ namespace KungFuFight
 
             if (X < PixGame.Instance.CameraX - Image.Width)
             {
-                (PixGame.Instance as PixGame).RemoveObject(this);
+                PixGame.Instance.RemoveObject(this);
             }
         }
 
@@ -623,7 +623,7 @@ namespace KungFuFight
 
             if (X < PixGame.Instance.CameraX - Image.Width)
             {
-                (PixGame.Instance as PixGame).RemoveObject(this);
+                PixGame.Instance.RemoveObject(this);
             }
         }
     }
@@ -670,7 +670,7 @@ namespace KungFuFight
 
             if (X < PixGame.Instance.CameraX - Image.Width)
             {
-                (PixGame.Instance as PixGame).RemoveObject(this);
+                PixGame.Instance.RemoveObject(this);
             }
         }
     }
@@ -712,7 +712,7 @@ namespace KungFuFight
 
             if (X < PixGame.Instance.CameraX - Image.Width)
             {
-                (PixGame.Instance as PixGame).RemoveObject(this);
+                PixGame.Instance.RemoveObject(this);
             }
         }
     }
@@ -744,7 +744,7 @@ namespace KungFuFight
 
             if (X < PixGame.Instance.CameraX - Image.Width)
             {
-                (PixGame.Instance as PixGame).RemoveObject(this);
+                PixGame.Instance.RemoveObject(this);
             }
         }
     }
