@@ -7,8 +7,8 @@ namespace KungFuFight
     public class PixCollidableText : PixText
     {
         /// <summary>
-        /// Shared by every collidable text; SetFont changes the font, scale and box inset for all
-        /// instances created afterwards.
+        /// Shared by every collidable text; SetFont changes the font and scale of instances created
+        /// afterwards, and the box inset of all of them.
         /// </summary>
         private static PixFont font = PixGame.Instance.DefaultFont;
         private static float textScale = 1f;

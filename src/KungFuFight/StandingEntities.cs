@@ -677,8 +677,9 @@ namespace KungFuFight
     public class UnbreakableCrate : Obstacle
     {
         /// <summary>
-        /// Even chance between the two crate looks. It is read in the UnbreakableCrates2
-        /// constructor, so each pooled object keeps the look chosen when it was first created.
+        /// Even chance between the two crate looks. It is read in the UnbreakableCrates2 and
+        /// UnbreakableCrates3 constructors, so each pooled object keeps the look chosen when it was first
+        /// created.
         /// </summary>
         public static RandomBucket<bool> AltBucket = new RandomBucket<bool>(PixGameBase.Random).Add(false, 1).Add(true, 1);
         /// <summary>

@@ -81,9 +81,9 @@ namespace KungFuFight
             if (!this.Visible)
                 return;
             
+            //increment the timer
             this.secondsSoFar += secondsElapsed;
 
-            //increment the timer                       
             switch (displayState)
             {
                 case ETrophyDisplayState.FadingIn:

@@ -2,7 +2,8 @@ namespace PixelEngine
 {
 	/// <summary>
 	/// A particle behaviour registered with PixParticleSystem.AddParticleType. The lifetime of each
-	/// particle is Duration ± DurationRand; Frames are cycled over it and Fade ramps alpha to 0.
+	/// particle is Duration ± DurationRand; Frames are stepped through once over it and Fade ramps
+	/// alpha to 0.
 	/// </summary>
 	public class PixParticleType
 	{
